@@ -65,7 +65,7 @@ public class WildFire : MonoBehaviour
             vfx.position = Vector3.Lerp(startPoint, transform.position, t * 4);
             yield return new WaitForFixedUpdate();
         }
-        Destroy(vfx.gameObject);
+        Object.Destroy(vfx.gameObject);
     }
 
     IEnumerator Follow(Transform target)
