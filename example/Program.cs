@@ -1,7 +1,6 @@
 // The start. It does Unity's part and no more: builds the scene and the prefabs that the scripts look
 // up, runs the frame loop, turns typed mouse commands into the engine's input and prints the screen.
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -13,7 +12,6 @@ public static class Program
 {
     public static void Main()
     {
-        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Setup();
         float x = 960, y = 540;
         for (string line; (line = Console.ReadLine()) != null;)
@@ -74,28 +72,20 @@ public static class Program
         Make("Start", parent: ui);
         Make("Finish", parent: ui).SetActive(false);
 
-        GameObject view = Make("BackGround", tag: "Boundary");
+        GameObject view = Block("BackGround", 0, 0, 19.2f, 10.8f, "Boundary", true);
         view.AddComponent<Rigidbody2D>().gravityScale = 0;
-        Box(view, 19.2f, 10.8f).isTrigger = true;
         view.AddComponent<BackGround>();
         Make("Camera", parent: view.transform).AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
 
         Torch(12, 0, 1);
-        GameObject wall = Make("Wall", 17, -4, "Barrier");
+        GameObject wall = Block("Wall", 17, -4, 1, 3, "Barrier");
         wall.layer = 10;
-        Box(wall, 1, 3);
         wall.AddComponent<Wall>();
         Torch(22, 2, 2);
-        GameObject rotation = Make("Rotation", 26, 4.5f, "Barrier");
-        Box(rotation, 0.5f, 2);
-        Serialize(rotation.AddComponent<Rotation>(), "angle", 2f);
-        GameObject swing = Make("Swing", 26, -4.5f, "Barrier");
-        Box(swing, 0.5f, 2);
-        Serialize(Serialize(swing.AddComponent<Swing>(), "angle", 30f), "speed", 2f);
-        GameObject turn = Make("TurnMark", 30, 5.2f, "TurnMark");
-        Box(turn, 1, 0.2f);
-        turn.AddComponent<TurnMark>().newVerticalVelocity = 0.5f;
-        Box(Make("Goal", 34, 0, "GameOver"), 1, 40).isTrigger = true;
+        Serialize(Block("Rotation", 26, 4.5f, 0.5f, 2, "Barrier").AddComponent<Rotation>(), "angle", 2f);
+        Serialize(Serialize(Block("Swing", 26, -4.5f, 0.5f, 2, "Barrier").AddComponent<Swing>(), "angle", 30f), "speed", 2f);
+        Block("TurnMark", 30, 5.2f, 1, 0.2f, "TurnMark").AddComponent<TurnMark>().newVerticalVelocity = 0.5f;
+        Block("Goal", 34, 0, 1, 40, "GameOver", true);
     }
 
     static void Torch(float x, float y, int count)
@@ -134,11 +124,13 @@ public static class Program
         return go;
     }
 
-    static BoxCollider2D Box(GameObject go, float width, float height)
+    static GameObject Block(string name, float x, float y, float width, float height, string tag, bool trigger = false)
     {
+        GameObject go = Make(name, x, y, tag);
         BoxCollider2D box = go.AddComponent<BoxCollider2D>();
         box.size = new Vector2(width, height);
-        return box;
+        box.isTrigger = trigger;
+        return go;
     }
 
     // Sets a serialized private field, as Unity's serializer does.

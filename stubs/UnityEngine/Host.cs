@@ -50,7 +50,6 @@ public static class Host
     {
         SceneManager.active = SceneManager.pending;
         SceneManager.pending = null;
-        objects.ForEach(go => go.alive = false);
         objects.Clear();
         coroutines.Clear();
         Physics2D.touching.Clear();

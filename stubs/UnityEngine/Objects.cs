@@ -37,7 +37,6 @@ namespace UnityEngine
             go.alive = false;
             go.epoch++;
             Host.objects.Remove(go);
-            foreach (Transform child in go.transform.children) Destroy(child.gameObject);
         }
 
         // Active objects only, as in Unity.
