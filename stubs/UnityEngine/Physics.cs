@@ -48,9 +48,10 @@ public static class Physics2D
     public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
     {
         List<Collider2D> colliders = Colliders().Where(c => (layerMask >> c.gameObject.layer & 1) == 1).ToList();
+        Vector2 unit = direction.normalized;
         for (float s = 0; s <= distance; s += 0.05f)
         {
-            Collider2D hit = colliders.FirstOrDefault(c => Distance(c, origin + direction.normalized * s, default) <= 0);
+            Collider2D hit = colliders.FirstOrDefault(c => Distance(c, origin + unit * s, default) <= 0);
             if (hit != null) return new RaycastHit2D { collider = hit };
         }
         return default;
