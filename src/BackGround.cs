@@ -20,7 +20,7 @@ public class BackGround : MonoBehaviour
         if (collision.CompareTag("TurnMark"))
         {
             //下一帧才会作用
-            rgb.velocity = rgb.velocity = new Vector2(GameManager.gm.backGroundVelocity, collision.GetComponent<TurnMark>().newVerticalVelocity);
+            rgb.velocity = new Vector2(GameManager.gm.backGroundVelocity, collision.GetComponent<TurnMark>().newVerticalVelocity);
         }
     }
 }
